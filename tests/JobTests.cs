@@ -25,7 +25,7 @@ namespace AnimalDictionary.Tests
 		public JobTests()
 		{
 			Find.StartNewGame();
-			AD_WorldComp.animalSurveys.Clear();
+			AD_WorldComp.animalSurveys = new List<AD_WorldComp.AnimalSurvey>();
 			AD_Setting.EasyMode = false;
 			Messages.list.Clear();
 		}
@@ -180,8 +180,9 @@ namespace AnimalDictionary.Tests
 			List<string> goat = Frame(tab.DoWindowContents, "goat");
 			foreach (string shown in new[] { "Survey date : 3rd of Jugust, 5500", "Surveyor : Ann", "Survey spot: temperate forest", "Life expectancy : 15", "Leather : plain leather", "Move speed : 4.5", "Pack animal : No", "Trainability : none", "A nimble climber that eats almost anything.", "Things/Goat_south" })
 				Assert.Contains(goat, i => i.EndsWith("] " + shown));
+			Assert.Contains(Frame(tab.DoWindowContents, "←"), i => i.EndsWith("] Things/Goat_east"));
+			Assert.Contains(Frame(tab.DoWindowContents, "→"), i => i.EndsWith("] Things/Goat_south"));
 			Assert.Contains(Frame(tab.DoWindowContents, "→"), i => i.EndsWith("] Things/Goat_north"));
-			Assert.Contains(Frame(tab.DoWindowContents, "←"), i => i.EndsWith("] Things/Goat_south"));
 		}
 
 		[Fact]
