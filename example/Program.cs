@@ -17,7 +17,6 @@ Action<Rect> draw = null;
 Action close = null;
 
 Pawn Named(string name) => Find.CurrentMap.things.OfType<Pawn>().First(p => p.Name.ToStringShort == name);
-Command GizmoOfSelected(int index) => (Command)((Pawn)Find.Selector.SelectedObjects[0]).GetGizmos().ElementAt(index);
 void Frame(Vector2? click, string typed)
 {
 	FrameRecord.Begin(click, typed);
@@ -48,13 +47,15 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
 				break;
 			case "select":
 				Find.Selector.SelectedObjects = words.Skip(1).Select(Named).Cast<object>().ToList();
-				for (int i = 0; i < ((Pawn)Find.Selector.SelectedObjects[0]).GetGizmos().Count(); i++)
-					Console.WriteLine(i + 1 + ": " + GizmoOfSelected(i).defaultLabel + " - " + GizmoOfSelected(i).defaultDesc);
+				int number = 0;
+				foreach (Command gizmo in ((Pawn)Find.Selector.SelectedObjects[0]).GetGizmos())
+					Console.WriteLine(++number + ": " + gizmo.defaultLabel + " - " + gizmo.defaultDesc);
 				break;
 			case "use":
-				Command_Target command = (Command_Target)GizmoOfSelected(int.Parse(words[1]) - 1);
-				if (command.targetingParams.CanTarget(Named(words[2])))
-					command.action(Named(words[2]));
+				Command_Target command = (Command_Target)((Pawn)Find.Selector.SelectedObjects[0]).GetGizmos().ElementAt(int.Parse(words[1]) - 1);
+				Pawn target = Named(words[2]);
+				if (command.targetingParams.CanTarget(target))
+					command.action(target);
 				else
 					Console.WriteLine("invalid target");
 				break;

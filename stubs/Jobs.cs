@@ -162,8 +162,7 @@ namespace Verse.AI
 
 		public void EndCurrentJob()
 		{
-			foreach (Thing thing in pawn.Map?.reservations.Where(r => r.Value == pawn).Select(r => r.Key).ToList() ?? new List<Thing>())
-				pawn.Map.reservations.Remove(thing);
+			pawn.Map?.reservations.Where(r => r.Value == pawn).ToList().ForEach(r => pawn.Map.reservations.Remove(r.Key));
 			curJob = null;
 			curDriver = null;
 		}

@@ -40,11 +40,12 @@ namespace Verse
 				RunningMods.Add(pack);
 				foreach (string file in Files(pack, "Assemblies", "*.dll", SearchOption.TopDirectoryOnly))
 					pack.assemblies.Add(Assembly.LoadFrom(file));
+				List<Type> defTypes = GenTypes.AllTypes.Where(t => typeof(Def).IsAssignableFrom(t)).ToList();
 				// Every def is made before any is filled, so references between defs find their target.
 				foreach (string file in Files(pack, "Defs", "*.xml", SearchOption.AllDirectories))
 					foreach (XElement element in XElement.Load(file).Elements())
 					{
-						Def def = (Def)Activator.CreateInstance(GenTypes.AllTypes.First(t => t.Name == element.Name.LocalName && typeof(Def).IsAssignableFrom(t)));
+						Def def = (Def)Activator.CreateInstance(defTypes.First(t => t.Name == element.Name.LocalName));
 						def.defName = element.Element("defName").Value;
 						pack.AllDefs.Add(def);
 						defElements.Add((def, element));
