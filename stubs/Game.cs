@@ -17,7 +17,7 @@ namespace Verse
 		public ThingDef def;
 		public Map Map;
 		public bool Spawned => Map != null;
-		public virtual string Label => def.label;
+		public string Label => def.label;
 	}
 
 	public class Pawn : Thing

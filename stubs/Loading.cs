@@ -125,7 +125,7 @@ namespace Verse
 		/// <summary>Makes T and loads it from this mod's file for T in the config folder, where there is one.</summary>
 		public T GetSettings<T>() where T : ModSettings, new()
 		{
-			T settings = new T { Mod = this };
+			T settings = new T();
 			if (File.Exists(SettingsFile(typeof(T))))
 				Scribe.LoadParts(SettingsFile(typeof(T)), new[] { ("ModSettings", (IExposable)settings) });
 			return (T)(modSettings = settings);
@@ -141,11 +141,7 @@ namespace Verse
 		private string SettingsFile(Type type) => Path.Combine(GenFilePaths.ConfigFolderPath, "Mod_" + Content.FolderName + "_" + type.Name + ".xml");
 	}
 
-	public abstract class ModSettings : IExposable
-	{
-		public Mod Mod;
-		public virtual void ExposeData() { }
-	}
+	public abstract class ModSettings : IExposable { public virtual void ExposeData() { } }
 
 	public static class GenFilePaths { public static string ConfigFolderPath = "Config"; }
 
