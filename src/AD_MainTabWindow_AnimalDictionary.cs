@@ -361,9 +361,7 @@ namespace AnimalDictionary
 			{
 				// Left arrow steps east→north→west→south and wraps back to east.
 				portRot += 1;
-				// File.Exists takes texPath as a filesystem path relative to the working
-				// directory.
-				if (portRot == 2 && !File.Exists(selected.lifeStages.Last().bodyGraphicData.texPath + "_west.png"))
+				if (portRot == 2 && ContentFinder<Texture2D>.Get(selected.lifeStages.Last().bodyGraphicData.texPath + "_west", false) == null)
 					portRot = 3;
 				if (portRot > 3)
 					portRot = 0;
@@ -372,8 +370,7 @@ namespace AnimalDictionary
 										innerRect.width / 4, rectHIGH - 10), "→", true, true, true))
 			{
 				portRot -= 1;
-				// This check omits the ".png" extension used in the left-arrow check.
-				if (portRot == 2 && !File.Exists(selected.lifeStages.Last().bodyGraphicData.texPath + "_west"))
+				if (portRot == 2 && ContentFinder<Texture2D>.Get(selected.lifeStages.Last().bodyGraphicData.texPath + "_west", false) == null)
 					portRot = 1;
 				if (portRot < 0)
 					portRot = 3;

@@ -43,7 +43,7 @@ namespace AnimalDictionary
 		}
 
 		/// <summary>
-		/// Static, so loading a save replaces this list rather than keeping one per world.
+		/// Static, so each new world starts it empty and loading a save replaces it.
 		/// </summary>
 		public static List<AnimalSurvey> animalSurveys = new List<AnimalSurvey>();
 
@@ -63,6 +63,7 @@ namespace AnimalDictionary
 
 		public AD_WorldComp(World world) : base(world)
 		{
+			animalSurveys = new List<AnimalSurvey>();
 		}
 	}
 }

@@ -120,9 +120,8 @@ namespace AnimalDictionary
 							};
 							surveyCommand.action = (delegate (Thing target)
 							{
-								// Every selected object is cast to Pawn, so the command assumes
-								// only pawns are selected when it fires.
-								foreach (Pawn selectedPawn in Find.Selector.SelectedObjects)
+								// Only the selected pawns are ordered; other selected objects are skipped.
+								foreach (Pawn selectedPawn in Find.Selector.SelectedObjects.OfType<Pawn>())
 								{
 									LocalTargetInfo info = new LocalTargetInfo(target);
 									SurveyCommand.GetSurveyAction(selectedPawn, info);

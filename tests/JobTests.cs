@@ -25,7 +25,6 @@ namespace AnimalDictionary.Tests
 		public JobTests()
 		{
 			Find.StartNewGame();
-			AD_WorldComp.animalSurveys = new List<AD_WorldComp.AnimalSurvey>();
 			AD_Setting.EasyMode = false;
 			Messages.list.Clear();
 		}
@@ -40,9 +39,10 @@ namespace AnimalDictionary.Tests
 				Find.TickManager.DoTick();
 		}
 
+		/// <summary>Orders the survey with the colonist and an item selected, as a player may.</summary>
 		private static void Order(Pawn colonist, Pawn target)
 		{
-			Find.Selector.SelectedObjects = new List<object> { colonist };
+			Find.Selector.SelectedObjects = new List<object> { colonist, new Thing() };
 			SurveyCommandOf(colonist).action(target);
 		}
 
@@ -140,7 +140,7 @@ namespace AnimalDictionary.Tests
 		}
 
 		[Fact]
-		public void SaveAndLoad_BringsSurveysBack_AndASaveWithoutThemLoadsEmpty()
+		public void SaveAndLoad_BringsSurveysBack_AndANewGameOrASaveWithoutThemStartsEmpty()
 		{
 			string file = Path.GetTempFileName();
 			AD_WorldComp.animalSurveys.Add(new AD_WorldComp.AnimalSurvey("Goat", "date", "Ann", "spot"));
@@ -149,6 +149,8 @@ namespace AnimalDictionary.Tests
 			GameDataSaveLoader.LoadGame(file);
 			AD_WorldComp.AnimalSurvey survey = Assert.Single(AD_WorldComp.animalSurveys);
 			Assert.Equal(("Goat", "date", "Ann", "spot"), (survey.defName, survey.SurveyDate, survey.SurveyMan, survey.SurveySpot));
+			Find.StartNewGame();
+			Assert.Empty(AD_WorldComp.animalSurveys);
 			File.WriteAllText(file, "<savegame><AnimalDictionary.AD_WorldComp /></savegame>");
 			GameDataSaveLoader.LoadGame(file);
 			Assert.Empty(AD_WorldComp.animalSurveys);
