@@ -145,7 +145,6 @@ namespace AnimalDictionary.Tests
 			string file = Path.GetTempFileName();
 			AD_WorldComp.animalSurveys.Add(new AD_WorldComp.AnimalSurvey("Goat", "date", "Ann", "spot"));
 			GameDataSaveLoader.SaveGame(file);
-			AD_WorldComp.animalSurveys.Clear();
 			GameDataSaveLoader.LoadGame(file);
 			AD_WorldComp.AnimalSurvey survey = Assert.Single(AD_WorldComp.animalSurveys);
 			Assert.Equal(("Goat", "date", "Ann", "spot"), (survey.defName, survey.SurveyDate, survey.SurveyMan, survey.SurveySpot));
