@@ -49,7 +49,7 @@ namespace AnimalDictionary
                     // The lookup is by defName, so each species is catalogued once no matter how
                     // many individuals are surveyed; the check and the add run in one instant
                     // toil.
-                    if (AD_WorldComp.animalSurveys.FirstOrDefault(abc => abc.defName == animal.def.defName) == null)
+                    if (AD_WorldComp.animalSurveys.FirstOrDefault(survey => survey.defName == animal.def.defName) == null)
                     {
                         AD_WorldComp.animalSurveys.Add(new AD_WorldComp.AnimalSurvey(animal.def.defName, GetCurrentDate(pawn), pawn.Name.ToStringShort, pawn.Map.Biome.label));
                         Messages.Message("AD_RegistToDictionary".Translate(animal.Label), MessageTypeDefOf.PositiveEvent);

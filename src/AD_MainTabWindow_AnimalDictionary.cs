@@ -151,11 +151,11 @@ namespace AnimalDictionary
 				for (int i = 0; i < AnimalDefs.Count(); i++)
 				{
 					PawnKindDef item = AnimalDefs[i];
-					float num = SelectAnimalScroll.y - 32f;
-					float num2 = SelectAnimalScroll.y + selecterOutRect.height;
+					float visibleTop = SelectAnimalScroll.y - 32f;
+					float visibleBottom = SelectAnimalScroll.y + selecterOutRect.height;
 					// Only rows within the visible scroll band (plus one row above) are drawn; the
 					// rest only advance curY.
-					if (curY > num && curY < num2)
+					if (curY > visibleTop && curY < visibleBottom)
 					{
 						this.DoRow(new Rect(76f, curY, selecterInRect.width - 80, 32f), item);
 					}
@@ -231,7 +231,7 @@ namespace AnimalDictionary
 			Rect labelRect = new Rect(rect2IsSelected.x + 4f, rect2IsSelected.y, rect2IsSelected.width - 4f, rect2IsSelected.height);
 
 			// Unsurveyed animals are drawn grey unless EasyMode unlocks everything.
-			if (AD_WorldComp.animalSurveys.FirstOrDefault((AD_WorldComp.AnimalSurvey abc) => (abc.defName == animal.race.defName)) == null
+			if (AD_WorldComp.animalSurveys.FirstOrDefault((AD_WorldComp.AnimalSurvey survey) => (survey.defName == animal.race.defName)) == null
 				&& !AD_Setting.EasyMode)
 				GUI.contentColor = Color.grey;
 			else
@@ -302,7 +302,7 @@ namespace AnimalDictionary
 		private void DoPortrate(Rect innerRect, ref float curY)
 		{
 			// Portrait is a square half the pane wide, placed in its right half.
-			Rect rect1 = new Rect(innerRect.x + (innerRect.width / 2), curY, innerRect.width / 2, innerRect.width / 2);
+			Rect portraitRect = new Rect(innerRect.x + (innerRect.width / 2), curY, innerRect.width / 2, innerRect.width / 2);
 			Texture2D picture = null;
 			Texture2D pack = null;
 			switch (portRot)
@@ -346,10 +346,10 @@ namespace AnimalDictionary
 						pack = ContentFinder<Texture2D>.Get(selected.lifeStages.Last().bodyGraphicData.texPath + "Pack_east", true);
 					break;
 			}
-			Widgets.DrawTextureFitted(rect1, picture, 1f);
+			Widgets.DrawTextureFitted(portraitRect, picture, 1f);
 
 			if (TogglePack && pack != null)
-				Widgets.DrawTextureFitted(rect1, pack, 1f);
+				Widgets.DrawTextureFitted(portraitRect, pack, 1f);
 			curY += (innerRect.width / 2);
 		}
 		private void DoRotButton(Rect innerRect, ref float curY)
@@ -523,10 +523,10 @@ namespace AnimalDictionary
 
 		private void DoMaskedPortrate(Rect innerRect, ref float curY)
 		{
-			Rect rect1 = new Rect(innerRect.x + (innerRect.width / 2), curY, innerRect.width / 2, innerRect.width / 2);
+			Rect portraitRect = new Rect(innerRect.x + (innerRect.width / 2), curY, innerRect.width / 2, innerRect.width / 2);
 
 			Texture2D picture = ContentFinder<Texture2D>.Get("Dictionary/Unlock", true);
-			Widgets.DrawTextureFitted(rect1, picture, 1f);
+			Widgets.DrawTextureFitted(portraitRect, picture, 1f);
 			// Assigns instead of adding, unlike DoPortrate.
 			curY = innerRect.width / 2;
 		}
@@ -541,7 +541,7 @@ namespace AnimalDictionary
 				selectedSurvey = null;
 				//search animalSurvey have defName same animal defname
 
-				this.selectedSurvey = AD_WorldComp.animalSurveys.FirstOrDefault((AD_WorldComp.AnimalSurvey abc) => (abc.defName == animal.race.defName));
+				this.selectedSurvey = AD_WorldComp.animalSurveys.FirstOrDefault((AD_WorldComp.AnimalSurvey survey) => (survey.defName == animal.race.defName));
 			}
 		}
 	}

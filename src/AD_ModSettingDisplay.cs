@@ -24,13 +24,13 @@ namespace AnimalDictionary
 
 		public override void DoSettingsWindowContents(Rect inRect)
 		{
-			bool temp = AD_Setting.EasyMode;
-			Widgets.Checkbox(20f, 60f, ref temp, 24f, false, false, null, null);
+			bool easyMode = AD_Setting.EasyMode;
+			Widgets.Checkbox(20f, 60f, ref easyMode, 24f, false, false, null, null);
 			// Writing only on change avoids touching the static every frame; it is saved when the
 			// settings window closes.
-			if (temp != AD_Setting.EasyMode)
+			if (easyMode != AD_Setting.EasyMode)
 			{
-				AD_Setting.EasyMode = temp;
+				AD_Setting.EasyMode = easyMode;
 			}
 			Rect labelRect = new Rect(55f, 60, 100f, 22f);
 			Widgets.Label(labelRect, "Easy Mode");

@@ -88,7 +88,7 @@ namespace AnimalDictionary
 				if (__result == null)
 					return;
 
-				List<Gizmo> lgizmo = __result.ToList();
+				List<Gizmo> gizmos = __result.ToList();
 
 				// Only humanlike pawns of the player faction get the survey button; animals and
 				// other factions keep their gizmos unchanged.
@@ -128,11 +128,11 @@ namespace AnimalDictionary
 								}
 							});
 
-							lgizmo.Add(surveyCommand);
+							gizmos.Add(surveyCommand);
 						}
 					}
 
-				__result = lgizmo;
+				__result = gizmos;
 			}
 		}
 
