@@ -142,7 +142,7 @@ namespace AnimalDictionary
 			if (AnimalDefs.Count() != 0)
 			{
 				// Each row is 32 high, so 40 animals give an inner height of 1280.
-				Rect selecterInRect = new Rect(0f, 0f, selecterOutRect.width - 16f, (float)AnimalDefs.Count() * 32f);
+				Rect selecterInRect = new Rect(0f, 0f, selecterOutRect.width - 16f, AnimalDefs.Count() * 32f);
 				Vector2 SelectAnimalScroll = default(Vector2);
 
 				Widgets.BeginScrollView(selecterOutRect, ref scrollPosition_available, selecterInRect, true);

@@ -66,12 +66,8 @@ namespace AnimalDictionary
 				// The job targets the animal itself; the job driver behind this JobDef decides
 				// what surveying does.
 				Job job = JobMaker.MakeJob(AD_DefOf.AD_Jobs_SurveyAnimal, target);
-				Pawn targetPawn2 = target.Thing as Pawn;
-				if (targetPawn2 != null)
-				{
-					// Flags the job to kill the target when the animal is downed.
-					job.killIncappedTarget = targetPawn2.Downed;
-				}
+				// Flags the job to kill the target when the animal is downed.
+				job.killIncappedTarget = targetPawn.Downed;
 				user.jobs.TryTakeOrderedJob(job);
 			}
 			return null;
