@@ -361,19 +361,19 @@ namespace AnimalDictionary
 			{
 				// Left arrow steps east→north→west→south and wraps back to east.
 				portRot += 1;
-				if (portRot == 2 && ContentFinder<Texture2D>.Get(selected.lifeStages.Last().bodyGraphicData.texPath + "_west", false) == null)
-					portRot = 3;
-				if (portRot > 3)
-					portRot = 0;
+				if (portRot == (int)PortrateRot.west && ContentFinder<Texture2D>.Get(selected.lifeStages.Last().bodyGraphicData.texPath + "_west", false) == null)
+					portRot = (int)PortrateRot.south;
+				if (portRot > (int)PortrateRot.south)
+					portRot = (int)PortrateRot.east;
 			}
 			if (Widgets.ButtonText(new Rect(innerRect.x + ((innerRect.width * 3) / 4), curY,
 										innerRect.width / 4, rectHIGH - 10), "→", true, true, true))
 			{
 				portRot -= 1;
-				if (portRot == 2 && ContentFinder<Texture2D>.Get(selected.lifeStages.Last().bodyGraphicData.texPath + "_west", false) == null)
-					portRot = 1;
-				if (portRot < 0)
-					portRot = 3;
+				if (portRot == (int)PortrateRot.west && ContentFinder<Texture2D>.Get(selected.lifeStages.Last().bodyGraphicData.texPath + "_west", false) == null)
+					portRot = (int)PortrateRot.north;
+				if (portRot < (int)PortrateRot.east)
+					portRot = (int)PortrateRot.south;
 
 			}
 			GUI.contentColor = Color.black;
